@@ -131,8 +131,8 @@ public class Animation_S : MonoBehaviour {
         GetComponent<AudioSource>().PlayOneShot(RuidoCaida);
 
          PanelLoading.SetActive(true); 
-          // This overwrites the saved "puntos" with this run's score; it does not add to it.
-          PlayerPrefs.SetInt("puntos",Mathf.FloorToInt(iPuntos));
+          // This adds this run's score to the saved "puntos".
+          PlayerPrefs.SetInt("puntos",PlayerPrefs.GetInt("puntos")+Mathf.FloorToInt(iPuntos));
           PlayerPrefs.Save();
 
          if (GameObject.Find("publicidadadmob")!=null)
@@ -197,7 +197,7 @@ public class Animation_S : MonoBehaviour {
 		  // sound and message happen only once.
 		  if (isDead) return; 
 
-      	  isDead=true; 
+      	  isDead=Muerto=true; 
 		  for (int g=0; g<ArmasJugador.Length;g++) ArmasJugador[g].SetActive(false);  
 		  
 		  GetComponent<AudioSource>().Stop(); 

@@ -195,7 +195,7 @@ public class raycamcementerio : MonoBehaviour
                   // Spawning stops at -19, a little before the stage ends at -19.5.
                   if (transform.position.z>-19f) 
                   {
-                    var numero= Random.Range(0, 13);
+                    var numero= UnityEngine.Random.Range(0, 13);
   
                     // Range(0, 13) gives 0..12. So 10 in 13 spawns are Calavera and 3 in 13 are
                     // Calavera2.
