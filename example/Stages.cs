@@ -98,9 +98,9 @@ public static class Stages
         return b;
     }
 
-    static Camera MainCamera(float z, float turn)
+    static Camera MainCamera(float y, float z, float turn)
     {
-        var cam = Obj("Main Camera", null, 0, 1.6f, z);
+        var cam = Obj("Main Camera", null, 0, y, z);
         cam.transform.localRotation = Quaternion.Euler(0, turn, 0);
         cam.tag = "MainCamera";
         cam.AddComponent<AudioSource>();
@@ -112,7 +112,7 @@ public static class Stages
     public static void Zombies()
     {
         Shown.Clear();
-        var cam = MainCamera(-2, 0).gameObject;
+        var cam = MainCamera(1.6f, -2, 0).gameObject;
         var ray = cam.AddComponent<RayCast>();
         var canvas = Obj("Canvas").AddComponent<Canvas>();
         Box(Obj("Floor", null, 0, -0.5f, 20), 40, 1, 60, "Floor");
@@ -232,6 +232,7 @@ public static class Stages
     static GameObject Skeleton(string name, bool second, GameObject explosion)
     {
         var k = Obj(name, null, 0, second ? -1.5f : -2.6f, 0, true);
+        k.tag = "Enemigo";
         k.AddComponent<AudioSource>();
         var head = k;
         for (int i = 1; i < 6; i++) head = Obj("Hueso" + i, head);
@@ -256,7 +257,7 @@ public static class Stages
     public static void Cementerio()
     {
         Shown.Clear();
-        var cam = MainCamera(-14, 180).gameObject;
+        var cam = MainCamera(1.2f, -14, 180).gameObject;
         var rc = cam.AddComponent<raycamcementerio>();
         Box(Obj("Suelo", null, 0, -0.5f, -10), 20, 1, 40, "Floor");
         var explosion = Effect("Explosion", false, 1);
@@ -276,6 +277,7 @@ public static class Stages
         Ads();
     }
 
+    /// <summary>The HUD line; targets are the tagged colliders on screen, each with a point to tap.</summary>
     public static string Hud()
     {
         var parts = new List<string> { $"t={Time.time:0.00}" };
@@ -284,6 +286,10 @@ public static class Stages
         parts.AddRange(Object.FindObjectsOfType<Image>().Select(i => i.gameObject.name + ": " + i.sprite?.name));
         parts.Add("shown: " + string.Join(" ", Shown.Where(g => g.activeInHierarchy).Select(g => g.name)));
         parts.Add("enemies: " + GameObject.FindGameObjectsWithTag("Enemigo").Length);
+        var targets = Object.FindObjectsOfType<Collider>().Where(c => c.enabled && c.tag != "Untagged" && c.tag != "Floor")
+            .Select(c => (c.gameObject.name, p: Camera.main.WorldToScreenPoint(c.transform.position + Vector3.up * c.transform.lossyScale.y / 4)))
+            .Where(t => t.p.z > 0 && t.p.x >= 0 && t.p.x <= 800 && t.p.y >= 0 && t.p.y <= 600);
+        parts.Add("targets:" + string.Concat(targets.Select(t => $" {t.name}@{t.p.x:0},{t.p.y:0}")));
         if (Engine.Level != null) parts.Add("level: " + Engine.Level);
         return string.Join(" | ", parts);
     }

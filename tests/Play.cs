@@ -36,14 +36,7 @@ static class Play
     public static GameObject Zombie(float x, float z) =>
         (GameObject)UnityEngine.Object.Instantiate(ZombiePrefab.gameObject, new Vector3(x, 0.9f, z), Quaternion.identity);
 
-    /// <summary>The screen point of a world point, as the main camera sees it.</summary>
-    public static Vector3 Screen(Vector3 p)
-    {
-        var cam = Camera.main.transform;
-        var l = Quaternion.Inverse(cam.rotation) * (p - cam.position);
-        var k = (float)Math.Tan(Math.PI / 6);
-        return new Vector3(400 + l.x / l.z / (k * 4 / 3) * 400, 300 + l.y / l.z / k * 300, 0);
-    }
+    public static Vector3 Screen(Vector3 p) => Camera.main.WorldToScreenPoint(p);
 
     public static void Tap(Vector3 screen)
     {
@@ -52,4 +45,11 @@ static class Play
     }
 
     public static void Tap(float x, float y) => Tap(new Vector3(x, y, 0));
+
+    /// <summary>Runs frames until the condition holds, at most the given seconds.</summary>
+    public static bool Until(Func<bool> condition, float seconds)
+    {
+        for (int i = (int)(seconds / Engine.Step); i > 0 && !condition(); i--) Engine.Frame();
+        return condition();
+    }
 }

@@ -40,7 +40,7 @@ namespace UnityEngine
             place?.Invoke(copy.transform);
             foreach (var pair in map.Where(p => p.Key is Component && !(p.Key is Transform)))
                 foreach (var f in pair.Key.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-                    if (!f.IsNotSerialized) f.SetValue(pair.Value, Remap(f.GetValue(pair.Key), map));
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(pair.Value, Remap(f.GetValue(pair.Key), map));
             foreach (var c in map.Values.OfType<Component>().Where(c => c.gameObject.activeInHierarchy)) Engine.Awake(c);
             return map[original];
         }

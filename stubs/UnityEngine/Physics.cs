@@ -72,6 +72,13 @@ namespace UnityEngine
             var d = transform.rotation * new Vector3((p.x / Screen.width * 2 - 1) * k * Screen.width / Screen.height, (p.y / Screen.height * 2 - 1) * k, 1);
             return new Ray(transform.position + d * nearClipPlane, d);
         }
+
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            var l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            var k = (float)Math.Tan(fieldOfView * Math.PI / 360) * l.z;
+            return new Vector3((l.x / k * Screen.height / Screen.width + 1) * Screen.width / 2, (l.y / k + 1) * Screen.height / 2, l.z);
+        }
     }
 
     public static class Physics
