@@ -26,7 +26,8 @@ public static class Stages
         return g;
     }
 
-    static GameObject Panel(string name, bool on, GameObject parent = null)
+    /// <summary>A panel or weapon, shown or hidden at first, whose visibility the HUD reports.</summary>
+    static GameObject Listed(string name, bool on, GameObject parent = null)
     {
         var g = Obj(name, parent);
         g.SetActive(on);
@@ -65,7 +66,7 @@ public static class Stages
     // Its spawn point faces the target once the weapon is aimed, as OrientaArma turns it away.
     static rifleasalto Weapon(string name, GameObject camera, bool on, GameObject bullet, GameObject flash)
     {
-        var w = Panel(name, on, camera);
+        var w = Listed(name, on, camera);
         w.transform.localPosition = new Vector3(0.3f, -0.3f, 0.6f);
         w.AddComponent<AudioSource>();
         var r = w.AddComponent<rifleasalto>();
@@ -149,7 +150,10 @@ public static class Stages
         ia.Fuego.AddComponent<ParticleSystem>().reach = 0;
         ia.Fuego.SetActive(false);
         ia.Boca = Obj("Boca", zombie, 0, 0.35f, 0.5f).transform;
-        foreach (var f in typeof(IAZombie).GetFields().Where(f => f.FieldType == typeof(AudioClip))) f.SetValue(ia, Clip(f.Name));
+        ia.sndImpacto = Clip("impacto");
+        ia.sndMuerte = Clip("muerte");
+        ia.sndAtaca = Clip("ataca");
+        ia.sndRuidoPota = Clip("pota");
 
         var spider = Obj("Spider", null, -1.5f, 5, 6, true);
         Box(spider, 0.5f, 0.5f, 0.5f, "Spider");
@@ -164,7 +168,7 @@ public static class Stages
         fl.Golpe = Clip("golpe");
         var bow = Weapon("Arco", cam, false, arrow, null);
         bow.SoloFlecha = Obj("SoloFlecha", prefab: true);
-        var thrower = Panel("LanzaLLamas", false, cam);
+        var thrower = Listed("LanzaLLamas", false, cam);
         thrower.transform.localPosition = new Vector3(0.3f, -0.3f, 0.6f);
         thrower.AddComponent<AudioSource>();
         var flames = Obj("Llamas", thrower).AddComponent<ParticleSystem>();
@@ -173,9 +177,9 @@ public static class Stages
         flames.reach = 8;
         thrower.AddComponent<lanzallamas>().LLamas = flames;
 
-        var fin = Panel("PanelFinal", false);
-        var loading = Panel("PanelLoading", false);
-        var objects = Panel("PanelObjetos", false);
+        var fin = Listed("PanelFinal", false);
+        var loading = Listed("PanelLoading", false);
+        var objects = Listed("PanelObjetos", false);
         ray.Vomito = vomit;
         ray.Boca = Obj("Boca", cam, 0, -0.2f, 0.3f);
         ray.Ruido = Clip("vomito");
@@ -191,7 +195,7 @@ public static class Stages
         player.BarraEnergia = Obj("BarraEnergia").AddComponent<Scrollbar>();
         player.Puntos = Txt("Puntos", "0");
         player.CanvasObj = canvas;
-        player.PanelToca = Panel("PanelToca", false);
+        player.PanelToca = Listed("PanelToca", false);
         player.PanelInfo = fin;
         player.TextoInfo = Txt("TextoInfo", "", fin);
         player.PanelLoading = loading;
@@ -263,14 +267,14 @@ public static class Stages
         var explosion = Effect("Explosion", false, 1);
         rc.Calavera = Skeleton("Calavera", false, explosion);
         rc.Calavera2 = Skeleton("Calavera2", true, explosion);
-        rc.Canvasnormal = Panel("Canvasnormal", true);
+        rc.Canvasnormal = Listed("Canvasnormal", true);
         rc.Puntos = Txt("Puntos", "0", rc.Canvasnormal);
-        rc.CartelIni = Panel("CartelIni", true);
-        rc.PanelInfo = Panel("PanelInfo", false);
+        rc.CartelIni = Listed("CartelIni", true);
+        rc.PanelInfo = Listed("PanelInfo", false);
         rc.TotalSkulls = Txt("TotalSkulls", "", rc.PanelInfo);
         rc.TotalKills = Txt("TotalKills", "", rc.PanelInfo);
-        rc.Loading = Panel("Loading", false);
-        rc.PantallaRoja = Panel("PantallaRoja", false);
+        rc.Loading = Listed("Loading", false);
+        rc.PantallaRoja = Listed("PantallaRoja", false);
         rc.Beep = Clip("beep");
         rc.Queja = Clip("queja");
         rc.Fusil = Weapon("M4A1", cam, true, Bullet(Obj("Decal", prefab: true)), Effect("Fogonazo", false, 0.1f)).gameObject;

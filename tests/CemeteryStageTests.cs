@@ -77,6 +77,23 @@ public class CemeteryStageTests : IDisposable
     }
 
     [Fact]
+    public void Job14_rules_a_bullet_on_the_body_of_the_first_kind_scores_1()
+    {
+        Play.Stage(false);
+        var cam = Play.Find("Main Camera");
+        var skull = (GameObject)UnityEngine.Object.Instantiate(cam.GetComponent<raycamcementerio>().Calavera);
+        Engine.Frame();
+        skull.transform.position = new Vector3(0, skull.transform.position.y, cam.transform.position.z - 4);
+        Engine.Run(8);
+        foreach (var other in Skulls().Where(g => g != skull)) UnityEngine.Object.Destroy(other);
+        var body = UnityEngine.Object.FindObjectsOfType<Collider>().Single(c => c.tag == "CuerpoEsqueleto" && c.transform.root == skull.transform).transform;
+        Play.Tap(Play.Screen(body.position + Vector3.up * 0.4f));
+        Engine.Run(0.1f);
+        Assert.Equal("1", Play.Text("Puntos"));
+        Assert.Equal(body, Play.Find("Explosion(Clone)").transform.parent);
+    }
+
+    [Fact]
     public void Job14_rules_the_second_kind_hurts_within_reach()
     {
         Play.Stage(false);

@@ -100,7 +100,9 @@ public class ZombieStageTests : System.IDisposable
         Engine.Run(0.04f);
         var z = GameObject.FindGameObjectsWithTag("Enemigo").Single();
         Assert.Contains(z.transform.position.x, new[] { -3f, 0, 3 });
+        var far = Vector3.Distance(z.transform.position, Play.Find("Destino").transform.position);
         Engine.Run(10);
+        Assert.True(Vector3.Distance(z.transform.position, Play.Find("Destino").transform.position) < far - 2);
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("Enemigo").Length);
     }
 
