@@ -52,8 +52,12 @@ public class ZombieStageTests : System.IDisposable
         Assert.Null(Play.Find("Bala(Clone)"));
         Engine.Run(2.5f);
         Assert.Equal("30", Play.Text("infoBalas"));
+        for (int i = 0; i < 2; i++) { Play.Tap(Ahead); Engine.Run(0.12f); }
+        Assert.Equal("29", Play.Text("infoBalas"));
         Play.Find("Main Camera").SendMessage("BtnRecarga");
         Assert.Equal("Reload", Play.Get<Animation>("AK47_Anim").playing);
+        Engine.Run(2.5f);
+        Assert.Equal("30", Play.Text("infoBalas"));
     }
 
     [Fact]
