@@ -63,12 +63,19 @@ public static class Stages
         return g;
     }
 
-    // Its spawn point faces the target once the weapon is aimed, as OrientaArma turns it away.
-    static rifleasalto Weapon(string name, GameObject camera, bool on, GameObject bullet, GameObject flash)
+    /// <summary>A weapon held before the camera, with its sound.</summary>
+    static GameObject Held(string name, GameObject camera, bool on)
     {
         var w = Listed(name, on, camera);
         w.transform.localPosition = new Vector3(0.3f, -0.3f, 0.6f);
         w.AddComponent<AudioSource>();
+        return w;
+    }
+
+    // Its spawn point faces the target once the weapon is aimed, as OrientaArma turns it away.
+    static rifleasalto Weapon(string name, GameObject camera, bool on, GameObject bullet, GameObject flash)
+    {
+        var w = Held(name, camera, on);
         var r = w.AddComponent<rifleasalto>();
         r.Bala = bullet;
         r.Fuego = flash;
@@ -168,9 +175,7 @@ public static class Stages
         fl.Golpe = Clip("golpe");
         var bow = Weapon("Arco", cam, false, arrow, null);
         bow.SoloFlecha = Obj("SoloFlecha", prefab: true);
-        var thrower = Listed("LanzaLLamas", false, cam);
-        thrower.transform.localPosition = new Vector3(0.3f, -0.3f, 0.6f);
-        thrower.AddComponent<AudioSource>();
+        var thrower = Held("LanzaLLamas", cam, false);
         var flames = Obj("Llamas", thrower).AddComponent<ParticleSystem>();
         flames.gameObject.AddComponent<fuegolanza>();
         flames.enableEmission = false;
