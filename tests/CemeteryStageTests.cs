@@ -8,7 +8,6 @@ public class CemeteryStageTests : IDisposable
 {
     public void Dispose() => Assert.True(Engine.Errors == 0, Play.Log.ToString());
 
-    static GameObject[] Skulls() => GameObject.FindGameObjectsWithTag("Enemigo");
     static Transform Head(GameObject skull) =>
         UnityEngine.Object.FindObjectsOfType<Collider>().Single(c => c.tag == "CabezaEsqueleto" && c.transform.root == skull.transform).transform;
 
@@ -17,12 +16,12 @@ public class CemeteryStageTests : IDisposable
     {
         Play.Stage(false, "puntos=5\n");
         Engine.Run(2.9f);
-        Assert.Empty(Skulls());
+        Assert.Empty(Play.Enemies());
         Engine.Run(0.2f);
         Assert.Null(Play.Find("CartelIni"));
-        Assert.Equal(3, Skulls().Length);
+        Assert.Equal(3, Play.Enemies().Length);
         Engine.Run(5);
-        var skull = Skulls().OrderBy(g => g.transform.position.z).Last();
+        var skull = Play.Enemies().OrderBy(g => g.transform.position.z).Last();
         var y = skull.transform.position.y;
         Play.Tap(Play.Screen(Head(skull).position));
         Engine.Run(0.3f);
@@ -70,10 +69,10 @@ public class CemeteryStageTests : IDisposable
         cam.SendMessage("CalaveraTocada", 19);
         cam.SendMessage("CalaveraTocada", 2);
         Engine.Run(3.1f);
-        Assert.Equal(3, Skulls().Length);
+        Assert.Equal(3, Play.Enemies().Length);
         cam.SendMessage("CalaveraTocada", 19);
         Engine.Run(3);
-        Assert.Equal(4, Skulls().Length);
+        Assert.Equal(4, Play.Enemies().Length);
     }
 
     [Fact]
@@ -85,7 +84,7 @@ public class CemeteryStageTests : IDisposable
         Engine.Frame();
         skull.transform.position = new Vector3(0, skull.transform.position.y, cam.transform.position.z - 4);
         Engine.Run(8);
-        foreach (var other in Skulls().Where(g => g != skull)) UnityEngine.Object.Destroy(other);
+        foreach (var other in Play.Enemies().Where(g => g != skull)) UnityEngine.Object.Destroy(other);
         var body = UnityEngine.Object.FindObjectsOfType<Collider>().Single(c => c.tag == "CuerpoEsqueleto" && c.transform.root == skull.transform).transform;
         Play.Tap(Play.Screen(body.position + Vector3.up * 0.4f));
         Engine.Run(0.1f);

@@ -27,6 +27,7 @@ static class Play
     public static GameObject Shown(string name) => Stages.Shown.Single(g => g.name == name);
     public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
     public static string Text(string name) => Get<UnityEngine.UI.Text>(name).text;
+    public static GameObject[] Enemies() => GameObject.FindGameObjectsWithTag("Enemigo");
     public static int Count(string name) => Engine.Live.Count(g => g.name == name);
     public static int Saved(string key) => File.ReadAllLines(Environment.GetEnvironmentVariable("PLAYERPREFS"))
         .Select(l => l.Split('=')).Where(p => p[0] == key).Select(p => int.Parse(p[1])).Single();

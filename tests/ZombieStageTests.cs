@@ -100,14 +100,14 @@ public class ZombieStageTests : System.IDisposable
     {
         Play.Stage(true);
         Engine.Run(0.98f);
-        Assert.Empty(GameObject.FindGameObjectsWithTag("Enemigo"));
+        Assert.Empty(Play.Enemies());
         Engine.Run(0.04f);
-        var z = GameObject.FindGameObjectsWithTag("Enemigo").Single();
+        var z = Play.Enemies().Single();
         Assert.Contains(z.transform.position.x, new[] { -3f, 0, 3 });
         var far = Vector3.Distance(z.transform.position, Play.Find("Destino").transform.position);
         Engine.Run(10);
         Assert.True(Vector3.Distance(z.transform.position, Play.Find("Destino").transform.position) < far - 2);
-        Assert.Equal(2, GameObject.FindGameObjectsWithTag("Enemigo").Length);
+        Assert.Equal(2, Play.Enemies().Length);
     }
 
     [Fact]
@@ -117,14 +117,14 @@ public class ZombieStageTests : System.IDisposable
         Play.Get<Animation_S>("gestionvida").Vida = 1e9f;
         for (int i = 0; i < 7; i++) Play.Zombie(0, 40).GetComponent<IAZombie>().enabled = false;
         Engine.Run(1.1f);
-        Assert.Equal(8, GameObject.FindGameObjectsWithTag("Enemigo").Length);
+        Assert.Equal(8, Play.Enemies().Length);
         Engine.Run(50);
-        Assert.Equal(8, GameObject.FindGameObjectsWithTag("Enemigo").Length);
+        Assert.Equal(8, Play.Enemies().Length);
         Engine.Run(10);
-        Assert.Equal(9, GameObject.FindGameObjectsWithTag("Enemigo").Length);
+        Assert.Equal(9, Play.Enemies().Length);
         Play.Shown("PanelFinal").SetActive(true);
         Engine.Run(20);
-        Assert.Equal(9, GameObject.FindGameObjectsWithTag("Enemigo").Length);
+        Assert.Equal(9, Play.Enemies().Length);
     }
 
     [Fact]
