@@ -246,6 +246,7 @@ public static class Stages
         var head = k;
         for (int i = 1; i < 6; i++) head = Obj("Hueso" + i, head);
         Box(Obj("Craneo", head, 0, second ? 1.35f : 2.5f, 0), 0.3f, 0.3f, 0.3f, "CabezaEsqueleto");
+        Box(Obj("Cuerpo", k, 0, second ? 0.55f : 1.5f, 0), 0.5f, 1.2f, 0.3f, "CuerpoEsqueleto");
         if (second)
         {
             k.AddComponent<Animation>();
@@ -255,7 +256,6 @@ public static class Stages
             s.Impacto = Clip("impacto");
             return k;
         }
-        Box(Obj("Cuerpo", k, 0, 1.5f, 0), 0.5f, 1.2f, 0.3f, "CuerpoEsqueleto");
         var a = k.AddComponent<animaesqueleto>();
         a.Explosion = explosion;
         a.Sonido = Clip("grito");

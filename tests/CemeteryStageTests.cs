@@ -75,21 +75,31 @@ public class CemeteryStageTests : IDisposable
         Assert.Equal(4, Play.Enemies().Length);
     }
 
-    [Fact]
-    public void Job14_rules_a_bullet_on_the_body_of_the_first_kind_scores_1()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void Job14_rules_a_bullet_on_the_body_scores_once_even_as_the_skull_sinks(bool second)
     {
         Play.Stage(false);
         var cam = Play.Find("Main Camera");
-        var skull = (GameObject)UnityEngine.Object.Instantiate(cam.GetComponent<raycamcementerio>().Calavera);
+        var rc = cam.GetComponent<raycamcementerio>();
+        var skull = (GameObject)UnityEngine.Object.Instantiate(second ? rc.Calavera2 : rc.Calavera);
         Engine.Frame();
-        skull.transform.position = new Vector3(0, skull.transform.position.y, cam.transform.position.z - 4);
+        var y = skull.transform.position.y;
+        skull.transform.position = new Vector3(0, y, cam.transform.position.z - 5);
         Engine.Run(8);
         foreach (var other in Play.Enemies().Where(g => g != skull)) UnityEngine.Object.Destroy(other);
         var body = UnityEngine.Object.FindObjectsOfType<Collider>().Single(c => c.tag == "CuerpoEsqueleto" && c.transform.root == skull.transform).transform;
         Play.Tap(Play.Screen(body.position + Vector3.up * 0.4f));
         Engine.Run(0.1f);
-        Assert.Equal("1", Play.Text("Puntos"));
+        var points = second ? "2" : "1";
+        Assert.Equal(points, Play.Text("Puntos"));
         Assert.Equal(body, Play.Find("Explosion(Clone)").transform.parent);
+        Assert.True(Play.Until(() => skull.transform.position.y <= y, 3));
+        UnityEngine.Object.Destroy(Play.Find("Suelo"));
+        Play.Tap(Play.Screen(Head(skull).position));
+        Engine.Run(0.2f);
+        Assert.Equal(points, Play.Text("Puntos"));
     }
 
     [Fact]

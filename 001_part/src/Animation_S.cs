@@ -117,12 +117,6 @@ public class Animation_S : MonoBehaviour {
     void FixedUpdate ()
     {
       Puntos.text=Mathf.FloorToInt(iPuntos).ToString(); 
-
-	  if (CanvasObj.enabled)
-	  if(Input.GetKeyDown("escape"))
-       {
-          Retorna();
-       }
     }
 
 	public void Retorna()
@@ -204,13 +198,19 @@ public class Animation_S : MonoBehaviour {
 		  GetComponent<AudioSource>().volume=1.0f;
           GetComponent<AudioSource>().PlayOneShot(RuidoCaida); 
           MuestraMsg(FrasesMsg[idioma]);
-          GameObject.Find("publicidadadmob").GetComponent("Menu").SendMessage("MuestraCompleto"); 	  
+          if (GameObject.Find("publicidadadmob")) GameObject.Find("publicidadadmob").GetComponent("Menu").SendMessage("MuestraCompleto"); 	  
 	}
 
 	
 	// Update is called once per frame
 	void Update () 
 	{
+	  if (CanvasObj.enabled)
+	  if(Input.GetKeyDown("escape"))
+       {
+          Retorna();
+       }
+
       // This is true during the first second of every 15 (15–16 s, 30–31 s, and so on). Sonando
       // limits it to one spider per window, and leaving the window resets it and the pitch.
       if (((Time.timeSinceLevelLoad>2))&&(Mathf.FloorToInt(Time.timeSinceLevelLoad%15)==0))

@@ -77,7 +77,10 @@ public partial class Ball : MonoBehaviour
             else
             if (hit.transform.gameObject.tag == "CuerpoEsqueleto" && !Tocaalgo)
             {
-                (hit.transform.parent.gameObject.GetComponent("animaesqueleto")).SendMessage("Recibe", hit);
+                if (hit.transform.parent.gameObject.GetComponent("animaesqueleto"))
+                    (hit.transform.parent.gameObject.GetComponent("animaesqueleto")).SendMessage("Recibe", hit);
+                if (hit.transform.parent.gameObject.GetComponent("animaesqueleto2"))
+                    (hit.transform.parent.gameObject.GetComponent("animaesqueleto2")).SendMessage("Recibe", hit);
                 Tocaalgo = true;
                 GameObject tmpDecal;
                 tmpDecal = ((GameObject)(GameObject.Instantiate(this.DecalHit, hit.point + (hit.normal * 0.0001f), Quaternion.LookRotation(hit.normal))));

@@ -79,9 +79,9 @@ public class RayCast : MonoBehaviour {
 
         if (Pulsado)
         {
-        // While the finger is in the bottom fifth, Update returns here and skips the rest of this
-        // frame, including the release handling below.
-        if (Input.mousePosition.y < Screen.height/5) return; 
+        // While the finger is in the bottom fifth, Update neither aims nor fires; a release there
+        // only ends the press.
+        if (Input.mousePosition.y < Screen.height/5) { Pulsado=!Input.GetMouseButtonUp(0); return; }
 
          // The default cooldown is 0.10 s. Holding the bow raises it to 1.0 s and moves the near
          // clip plane.
@@ -93,7 +93,6 @@ public class RayCast : MonoBehaviour {
             
             if (GameObject.Find("M4A1"))
                   GameObject.Find("M4A1").GetComponent("rifleasalto").SendMessage("OrientaArma",hit.point);
-         }
 
           if (GameObject.Find("LanzaLLamas"))
           {
@@ -102,10 +101,11 @@ public class RayCast : MonoBehaviour {
 
             if (GameObject.Find("Ak-47"))
                   GameObject.Find("Ak-47").GetComponent("rifleasalto").SendMessage("OrientaArma",hit.point);
+         }
 
           if (GameObject.Find("Arco"))
           {
-                  GameObject.Find("Arco").GetComponent("rifleasalto").SendMessage("OrientaArma",hit.point);
+                  if (hit.transform) GameObject.Find("Arco").GetComponent("rifleasalto").SendMessage("OrientaArma",hit.point);
                   TRecarga = 1.0f;  
                   GetComponent<Camera>().nearClipPlane=0.2f; 
           }

@@ -10,7 +10,7 @@ public partial class animaesqueleto : MonoBehaviour
 {
     private Vector3 posini;
     /// <summary>
-    /// State: 2 waiting to rise, 1 rising, 0 standing, -1 sinking.
+    /// State: 2 waiting to rise, 1 rising, 0 standing, -1 sinking, -2 sunk.
     /// </summary>
     private int subiendo;
     private float tparada;
@@ -94,9 +94,9 @@ public partial class animaesqueleto : MonoBehaviour
 			{
 				Camera.main.GetComponent("raycamcementerio").SendMessage("CalaveraMuerta");
 				Destroy(this.gameObject, 0.5f);
-				// Leaving state -1 keeps CalaveraMuerta from being sent every frame during the
-				// half second before removal.
-				this.subiendo = 1;
+				// State -2 keeps CalaveraMuerta from being sent every frame, and the skeleton from
+				// rising or taking a hit, during the half second before removal.
+				this.subiendo = -2;
 		   }
 		}
     }

@@ -215,7 +215,6 @@ public class raycamcementerio : MonoBehaviour
          { 
             if (GameObject.Find("M4A1"))
                   GameObject.Find("M4A1").GetComponent("rifleasalto").SendMessage("OrientaArma",hit.point);
-         }
 
           if (GameObject.Find("LanzaLLamas"))
           {
@@ -224,6 +223,7 @@ public class raycamcementerio : MonoBehaviour
 
             if (GameObject.Find("Ak-47"))
                   GameObject.Find("Ak-47").GetComponent("rifleasalto").SendMessage("OrientaArma",hit.point);
+         }
 
         }
 

@@ -45,7 +45,7 @@ public class rifleasalto : MonoBehaviour {
 
   		// This is the recoil nudge. Update eases the weapon back to posorig at a rate of 4 ×
   		// deltaTime.
-  		transform.Translate(-transform.forward*0.015f); 
+  		transform.Translate(-Vector3.forward*0.015f); 
   		GetComponent<AudioSource>().PlayOneShot(SonidoDisp);
 
   	    GameObject insbala= (GameObject)Instantiate(Bala, spawnPoint.position, spawnPoint.rotation);
@@ -62,7 +62,7 @@ public class rifleasalto : MonoBehaviour {
   		GetComponent<AudioSource>().pitch =1.0f;
 
   		GameObject fuegocanon = (GameObject)Instantiate(Fuego, spawnPoint.position, spawnPoint.rotation) ;
-  		transform.Translate(transform.forward*0.015f);     
+  		transform.Translate(Vector3.forward*0.015f);     
   		GetComponent<AudioSource>().PlayOneShot(SonidoDispSil);
   		GameObject insbala=(GameObject)Instantiate(Bala, spawnPoint.position, spawnPoint.rotation);
   		insbala.GetComponent<Rigidbody>().AddForce(spawnPoint.forward*10);

@@ -58,7 +58,7 @@ public class IAZombie : MonoBehaviour
         GameObject obj = (GameObject)Instantiate(Sangre, hit, Sangre.transform.rotation);
         obj.transform.parent = transform;
         obj.transform.Translate(Vector3.forward * 0.1f);
-        obj.transform.rotation.eulerAngles.Set(180, 180, 0);
+        obj.transform.rotation = Quaternion.Euler(180, 180, 0);
         Destroy(obj, 3);
         Debug.Log("recibe");
         anim.CrossFade("Impacto", 0.1f);
