@@ -297,7 +297,7 @@ public static class Stages
         parts.Add("enemies: " + GameObject.FindGameObjectsWithTag("Enemigo").Length);
         var targets = Object.FindObjectsOfType<Collider>().Where(c => c.enabled && c.tag != "Untagged" && c.tag != "Floor")
             .Select(c => (c.gameObject.name, p: Camera.main.WorldToScreenPoint(c.transform.position + Vector3.up * c.transform.lossyScale.y / 4)))
-            .Where(t => t.p.z > 0 && t.p.x >= 0 && t.p.x <= 800 && t.p.y >= 0 && t.p.y <= 600);
+            .Where(t => t.p.z > 0 && t.p.x >= 0 && t.p.x <= Screen.width && t.p.y >= 0 && t.p.y <= Screen.height);
         parts.Add("targets:" + string.Concat(targets.Select(t => $" {t.name}@{t.p.x:0},{t.p.y:0}")));
         if (Engine.Level != null) parts.Add("level: " + Engine.Level);
         return string.Join(" | ", parts);
