@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-[Serializable]
-public partial class AutoDestroy : MonoBehaviour
+public class AutoDestroy : MonoBehaviour
 {
     public ParticleSystem tmpPtclObj;
 
@@ -19,9 +18,5 @@ public partial class AutoDestroy : MonoBehaviour
 		// Removes the object once its particles have finished playing.
 		if (this.tmpPtclObj.isStopped)
 			Destroy(this.gameObject);
-    }
-
-    public void Main()
-    {
     }
 }

@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-[Serializable]
-public partial class Ball : MonoBehaviour
+public class Ball : MonoBehaviour
 {
     public float speed;
     public float range;
@@ -121,9 +120,5 @@ public partial class Ball : MonoBehaviour
     {
 		// Touching a trigger removes the ball 0.8 seconds later.
 		Destroy(this.gameObject, 0.8f);
-    }
-
-    public void Main()
-    {
     }
 }

@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-[Serializable]
-public partial class FlyWings : MonoBehaviour
+public class FlyWings : MonoBehaviour
 {
     public Transform wings;
     public float freq;
@@ -27,9 +26,5 @@ public partial class FlyWings : MonoBehaviour
 		Vector3 scale = wings.localScale;
 		scale.z = currSize;
 		wings.localScale = scale;
-    }
-
-    public void Main()
-    {
     }
 }

@@ -5,8 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-[Serializable]
-public partial class animaesqueleto : MonoBehaviour
+public class animaesqueleto : MonoBehaviour
 {
     private Vector3 posini;
     /// <summary>
@@ -99,9 +98,5 @@ public partial class animaesqueleto : MonoBehaviour
 				this.subiendo = -2;
 		   }
 		}
-    }
-
-    public void Main()
-    {
     }
 }

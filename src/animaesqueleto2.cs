@@ -5,8 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-[Serializable]
-public partial class animaesqueleto2 : MonoBehaviour
+public class animaesqueleto2 : MonoBehaviour
 {
     private Vector3 posini;
     /// <summary>
@@ -121,9 +120,5 @@ public partial class animaesqueleto2 : MonoBehaviour
 				this.subiendo = -2;
 		   }
 		}
-    }
-
-    public void Main()
-    {
     }
 }

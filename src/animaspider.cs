@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-[Serializable]
-public partial class animaspider : MonoBehaviour
+public class animaspider : MonoBehaviour
 {
     public virtual void Recibe()
     {

@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-[Serializable]
-public partial class experience : MonoBehaviour
+public class experience : MonoBehaviour
 {
     private GameObject target;
     public AudioClip Beep;
@@ -36,9 +35,5 @@ public partial class experience : MonoBehaviour
 			// The camera object must have a RayCast component, or GetComponent returns null here.
 			target.GetComponent("RayCast").SendMessage("RecibeGasolina", 1);
 		}
-    }
-
-    public void Main()
-    {
     }
 }

@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-[Serializable]
-public partial class flecha : MonoBehaviour
+public class flecha : MonoBehaviour
 {
     public float speed;
     public float range;
@@ -63,10 +62,6 @@ public partial class flecha : MonoBehaviour
     }
 
     public virtual void OnTriggerEnter(Collider other)
-    {
-    }
-
-    public void Main()
     {
     }
 }

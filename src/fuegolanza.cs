@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-[Serializable]
-public partial class fuegolanza : MonoBehaviour
+public class fuegolanza : MonoBehaviour
 {
     /// <summary>
     /// Unity calls this for particle hits only when the particle system sends collision messages.
@@ -27,10 +26,6 @@ public partial class fuegolanza : MonoBehaviour
     }
 
     public virtual void Update()
-    {
-    }
-
-    public void Main()
     {
     }
 }

@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-[Serializable]
-public partial class lanzallamas : MonoBehaviour
+public class lanzallamas : MonoBehaviour
 {
     public ParticleSystem LLamas;
     private float Tiempo;
@@ -36,9 +35,5 @@ public partial class lanzallamas : MonoBehaviour
 			this.Tiempo = 0;
             this.GetComponent<AudioSource>().mute = true;
         }
-    }
-
-    public void Main()
-    {
     }
 }

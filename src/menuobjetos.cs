@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-[Serializable]
-public partial class menuobjetos : MonoBehaviour
+public class menuobjetos : MonoBehaviour
 {
     public GameObject Rifle;
     public GameObject AK47;
@@ -23,10 +22,6 @@ public partial class menuobjetos : MonoBehaviour
     public Toggle MenuTienda;
     public GameObject BotonJuegos;
     public GameObject PanelLoading;
-
-    public menuobjetos()
-    {
-    }
 
     public virtual void Start()
     {
@@ -115,10 +110,6 @@ public partial class menuobjetos : MonoBehaviour
     }
 
     public virtual void Update()
-    {
-    }
-
-    public void Main()
     {
     }
 }

@@ -3,13 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-[Serializable]
-public partial class musicajuego : MonoBehaviour
+public class musicajuego : MonoBehaviour
 {
-    public musicajuego()
-    {
-    }
-
     public virtual void Start()
     {
         // Music plays only when Musica is 1. GetInt returns 0 for a missing key, so music starts
@@ -21,10 +16,6 @@ public partial class musicajuego : MonoBehaviour
     }
 
     public virtual void Update()
-    {
-    }
-
-    public void Main()
     {
     }
 }

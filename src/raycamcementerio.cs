@@ -7,7 +7,6 @@ using System.Collections;
 /// Drives a stage: slides the camera toward -z, spawns skulls, tracks points and, once past z
 /// -19.5, shows the summary and adds the stage score to the saved total.
 /// </summary>
-[System.Serializable]
 public class raycamcementerio : MonoBehaviour
 {
 
