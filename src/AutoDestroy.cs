@@ -10,7 +10,7 @@ public class AutoDestroy : MonoBehaviour
     public virtual void Awake()
     {
         // A ParticleSystem must be on the same object; Update reads it every frame.
-        this.tmpPtclObj = ((ParticleSystem)(this.gameObject.GetComponent(typeof(ParticleSystem))));
+        this.tmpPtclObj = this.GetComponent<ParticleSystem>();
     }
 
     public virtual void Update()

@@ -62,10 +62,9 @@ public class Ball : MonoBehaviour
 				if (hit.transform.parent.parent.parent.parent.parent.parent.gameObject.GetComponent("animaesqueleto2"))
 					(hit.transform.parent.parent.parent.parent.parent.parent.gameObject.GetComponent("animaesqueleto2")).SendMessage("Recibe", hit);
 				Tocaalgo = true;
-				GameObject tmpDecal;
 				// The 0.0001 offset along the normal keeps the decal just off the surface. The 90
 				// degree turn about x then aligns the prefab with that normal.
-				tmpDecal = ((GameObject)(GameObject.Instantiate(this.DecalHit, hit.point + (hit.normal * 0.0001f), Quaternion.LookRotation(hit.normal))));
+				GameObject tmpDecal = (GameObject)GameObject.Instantiate(this.DecalHit, hit.point + (hit.normal * 0.0001f), Quaternion.LookRotation(hit.normal));
 				tmpDecal.transform.Rotate(90, 0, 0);
 				// Parenting makes the decal follow the hit object as it moves.
 				if (tmpDecal) tmpDecal.transform.parent = hit.transform;
@@ -81,8 +80,7 @@ public class Ball : MonoBehaviour
                 if (hit.transform.parent.gameObject.GetComponent("animaesqueleto2"))
                     (hit.transform.parent.gameObject.GetComponent("animaesqueleto2")).SendMessage("Recibe", hit);
                 Tocaalgo = true;
-                GameObject tmpDecal;
-                tmpDecal = ((GameObject)(GameObject.Instantiate(this.DecalHit, hit.point + (hit.normal * 0.0001f), Quaternion.LookRotation(hit.normal))));
+                GameObject tmpDecal = (GameObject)GameObject.Instantiate(this.DecalHit, hit.point + (hit.normal * 0.0001f), Quaternion.LookRotation(hit.normal));
                 tmpDecal.transform.Rotate(90, 0, 0);
                 if (tmpDecal) tmpDecal.transform.parent = hit.transform;
                 Destroy(tmpDecal, 1f);
@@ -93,8 +91,7 @@ public class Ball : MonoBehaviour
             if (hit.transform.gameObject.tag != "Zombie" && !Tocaalgo)
 			{
 				Tocaalgo = true;
-				GameObject tmpDecal;
-				tmpDecal = ((GameObject)(GameObject.Instantiate(this.DecalHit, hit.point + (hit.normal * 0.0001f), Quaternion.LookRotation(hit.normal))));
+				GameObject tmpDecal = (GameObject)GameObject.Instantiate(this.DecalHit, hit.point + (hit.normal * 0.0001f), Quaternion.LookRotation(hit.normal));
 				tmpDecal.transform.Rotate(90, 0, 0);
 				try
 				{

@@ -57,8 +57,7 @@ public class animaesqueleto : MonoBehaviour
 			tparada = 0;
             // This variant reports 1; animaesqueleto2 reports 2.
             Camera.main.GetComponent("raycamcementerio").SendMessage("CalaveraTocada", 1);
-			GameObject tmpExplosion;
-			tmpExplosion = ((GameObject)(GameObject.Instantiate(this.Explosion, hit.point + (hit.normal * 0.0001f), Quaternion.LookRotation(new Vector3(0, 1, 0)))));
+			GameObject tmpExplosion = (GameObject)GameObject.Instantiate(this.Explosion, hit.point + (hit.normal * 0.0001f), Quaternion.LookRotation(Vector3.up));
 			tmpExplosion.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 			tmpExplosion.transform.parent = hit.transform;
 			this.GetComponent<AudioSource>().PlayOneShot(Impacto);
@@ -77,7 +76,7 @@ public class animaesqueleto : MonoBehaviour
 			if (this.transform.position.y >= -1.21f)
 			{
 				this.subiendo = 0;
-				this.tparada = (Time.time);
+				this.tparada = Time.time;
 			}
 		}
 		// After 2 seconds standing it sinks at 2.2 units per second.

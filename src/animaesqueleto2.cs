@@ -28,7 +28,7 @@ public class animaesqueleto2 : MonoBehaviour
     public virtual void Start()
     {
         // Ataca and the rise use anim, so an Animation component is required.
-        this.anim = ((Animation)(this.GetComponent("Animation")));
+        this.anim = this.GetComponent<Animation>();
         posini = this.transform.position;
 		this.transform.Rotate(0, 180, 0);
         this.GetComponent<AudioSource>().pitch = UnityEngine.Random.Range(0.38f, 0.78f);
@@ -66,8 +66,7 @@ public class animaesqueleto2 : MonoBehaviour
 			tparada = 0;
             // This variant reports 2; animaesqueleto reports 1.
             Camera.main.GetComponent("raycamcementerio").SendMessage("CalaveraTocada", 2);
-			GameObject tmpExplosion;
-			tmpExplosion = ((GameObject)(GameObject.Instantiate(this.Explosion, hit.point + (hit.normal * 0.0001f), Quaternion.LookRotation(new Vector3(0, 1, 0)))));
+			GameObject tmpExplosion = (GameObject)GameObject.Instantiate(this.Explosion, hit.point + (hit.normal * 0.0001f), Quaternion.LookRotation(Vector3.up));
 			tmpExplosion.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 			tmpExplosion.transform.parent = hit.transform;
 			this.GetComponent<AudioSource>().PlayOneShot(Impacto);
@@ -97,7 +96,7 @@ public class animaesqueleto2 : MonoBehaviour
 			if (this.transform.position.y >= -0.03f)
 			{
 				this.subiendo = 0;
-				this.tparada = (Time.time);
+				this.tparada = Time.time;
                 this.anim.Stop();
                 this.anim.Play("waitingforbattle", PlayMode.StopSameLayer);
             }

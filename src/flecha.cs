@@ -48,17 +48,17 @@ public class flecha : MonoBehaviour
 			this.GetComponent<AudioSource>().PlayOneShot(Golpe);
 			// Stopping and making it kinematic, then parenting it, makes the arrow stick where it
 			// hit and move with the target.
-			this.gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+			this.gameObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
 			this.gameObject.GetComponent<Rigidbody>().isKinematic = true;
 			this.transform.position = hit.point;
 			this.transform.parent = hit.transform;
-			Destroy(this.gameObject, (10));
+			Destroy(this.gameObject, 10);
 		}
 		// With speed 200 and range 100, removal is scheduled after about half a second, taking
 		// effect 10 seconds later.
 		this.dist += Time.deltaTime * this.speed;
 		if (this.dist >= this.range)
-			Destroy(this.gameObject, (10));
+			Destroy(this.gameObject, 10);
     }
 
     public virtual void OnTriggerEnter(Collider other)

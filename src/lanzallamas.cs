@@ -17,7 +17,7 @@ public class lanzallamas : MonoBehaviour
     {
 		LLamas.enableEmission = true;
 		// Each call restarts the 2 second burst, so repeated calls keep the flame going.
-		this.Tiempo = (Time.time);
+		this.Tiempo = Time.time;
 		this.GetComponent<AudioSource>().mute = false;
     }
 

@@ -10,7 +10,7 @@ public class stopLeak: MonoBehaviour
     void Start () 
     {
         // Cache the ParticleSystem component
-        particleSys = (ParticleSystem)transform.GetComponent("ParticleSystem");
+        particleSys = GetComponent<ParticleSystem>();
     }
     
     // Update is called once per frame
