@@ -30,7 +30,6 @@ public class Ball : MonoBehaviour
     {
 	
       RaycastHit hit;
-		hit = new RaycastHit();
 		// Looks 100 units ahead each frame, so hits register well before the ball reaches them.
 		if (Physics.Raycast(this.transform.position, this.transform.forward, out hit, 100))
 		{

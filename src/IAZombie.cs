@@ -111,7 +111,7 @@ public class IAZombie : MonoBehaviour
             // TipoZombie 3 drops fuel 40% of the time.
             if (TipoZombie == 3 && Random.Range(0,10)>5)
             {
-                var bullet = (GameObject)Instantiate(Gasolina, hit, Gasolina.transform.rotation);
+                Instantiate(Gasolina, hit, Gasolina.transform.rotation);
             }
         }
 

@@ -33,8 +33,6 @@ public class animaesqueleto : MonoBehaviour
         Vector3 tmpPos = this.transform.position;
         // Spawns within 1.5 units of the camera in x, and between 2 and 6 units below its z.
         tmpPos.x = UnityEngine.Random.Range(Cam.x - 1.5f, Cam.x + 1.5f);
-        this.transform.position = tmpPos;
-        tmpPos = this.transform.position;
         tmpPos.z = UnityEngine.Random.Range(Cam.z - 2, (Cam.z - 6));
         this.transform.position = tmpPos;
 		StartCoroutine(Sube());
@@ -69,9 +67,8 @@ public class animaesqueleto : MonoBehaviour
 		if (this.subiendo == 1)
 		{
 			// Rises 0.2 units per second until y reaches -1.21.
-			float tmpY = this.transform.position.y + (Time.deltaTime * 0.2f);
 			Vector3 tmpPos = this.transform.position;
-			tmpPos.y = tmpY;
+			tmpPos.y += Time.deltaTime * 0.2f;
 			this.transform.position = tmpPos;
 			if (this.transform.position.y >= -1.21f)
 			{
@@ -84,9 +81,8 @@ public class animaesqueleto : MonoBehaviour
 			this.subiendo = -1;
 		if (this.subiendo == -1)
 		{
-			float tmpY = this.transform.position.y - (Time.deltaTime * 2.2f);
 			Vector3 tmpPos = this.transform.position;
-			tmpPos.y = tmpY;
+			tmpPos.y -= Time.deltaTime * 2.2f;
 			this.transform.position = tmpPos;
 			if (this.transform.position.y <= posini.y)
 			{

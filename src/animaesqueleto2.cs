@@ -37,8 +37,6 @@ public class animaesqueleto2 : MonoBehaviour
         Vector3 tmpPos = this.transform.position;
         // Spawns within 1.2 units of the camera in x, and between 2 and 7 units below its z.
         tmpPos.x = UnityEngine.Random.Range(Cam.x - 1.2f, Cam.x + 1.2f);
-        this.transform.position = tmpPos;
-        tmpPos = this.transform.position;
         tmpPos.z = UnityEngine.Random.Range(Cam.z - 2, (Cam.z - 7));
         this.transform.position = tmpPos;
 		StartCoroutine(Sube());
@@ -89,9 +87,8 @@ public class animaesqueleto2 : MonoBehaviour
 		{
 			// Rises 0.3 units per second until y reaches -0.03, then switches to the idle
 			// animation.
-			float tmpY = this.transform.position.y + (Time.deltaTime * 0.3f);
 			Vector3 tmpPos = this.transform.position;
-			tmpPos.y = tmpY;
+			tmpPos.y += Time.deltaTime * 0.3f;
 			this.transform.position = tmpPos;
 			if (this.transform.position.y >= -0.03f)
 			{
@@ -106,9 +103,8 @@ public class animaesqueleto2 : MonoBehaviour
 			this.subiendo = -1;
 		if (this.subiendo == -1)
 		{
-			float tmpY = this.transform.position.y - (Time.deltaTime * 3.2f);
 			Vector3 tmpPos = this.transform.position;
-			tmpPos.y = tmpY;
+			tmpPos.y -= Time.deltaTime * 3.2f;
 			this.transform.position = tmpPos;
 			if (this.transform.position.y <= posini.y)
 			{

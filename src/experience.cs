@@ -20,8 +20,7 @@ public class experience : MonoBehaviour
     {
 		if (this.target != null)
 		{
-			Vector3 r = this.target.transform.position - this.transform.position;
-			r = r.normalized;
+			Vector3 r = (this.target.transform.position - this.transform.position).normalized;
 			this.GetComponent<Rigidbody>().AddForce(r * 100 * Time.deltaTime);
 		}
 		// Fires once, when z goes below zero. Muerto blocks repeat sounds and refuels during the

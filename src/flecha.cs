@@ -27,7 +27,6 @@ public class flecha : MonoBehaviour
     public virtual void Update()
     {
 		RaycastHit hit;
-		hit = new RaycastHit();
 		// Only 2 units ahead; Tocaalgo makes the arrow react to a single hit.
 		if (Physics.Raycast(this.transform.position, this.transform.forward, out hit, 2)&& !Tocaalgo)
 		{

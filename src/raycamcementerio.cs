@@ -106,10 +106,9 @@ public class raycamcementerio : MonoBehaviour
 
     public void FinalEtapa()
     {
-        bool valor=true;
         // Update calls FinalEtapa every frame once the camera is past -19.5. This guard keeps the
         // saved total from growing more than once per stage.
-        if (FinEtapa==valor) return;
+        if (FinEtapa) return;
         FinEtapa=true; 
 
         TotalSkulls.text=TotalCreadas.ToString();
@@ -122,9 +121,7 @@ public class raycamcementerio : MonoBehaviour
         TotalKills.text=Fin.ToString(); 
 
         // A missing key reads as 0, so the first stage starts the total from zero.
-        int cuantos=PlayerPrefs.GetInt("puntos");
-        cuantos=cuantos+Fin;
-        PlayerPrefs.SetInt("puntos",cuantos);
+        PlayerPrefs.SetInt("puntos",PlayerPrefs.GetInt("puntos")+Fin);
         PlayerPrefs.Save();
     }
 
@@ -160,9 +157,8 @@ public class raycamcementerio : MonoBehaviour
        // stage.
        if (transform.position.z >= -19.5f)
        {
-         var Cam= transform.position.z - Time.deltaTime*0.10f;
          var PosCam=transform.position;
-         PosCam.z=Cam;
+         PosCam.z-=Time.deltaTime*0.10f;
          transform.position=PosCam; 
        }else FinalEtapa(); 
 

@@ -19,8 +19,7 @@ public class rifleasalto : MonoBehaviour {
     {
   		 // The rotation faces from the target back toward the weapon, so the transform's forward
   		 // points away from dest.
-  		 Quaternion rot = Quaternion.LookRotation(transform.position-dest);
-  		 transform.rotation=rot;	
+  		 transform.rotation=Quaternion.LookRotation(transform.position-dest);
     }
 
     void OnTriggerEnter(Collider other) 
@@ -61,7 +60,7 @@ public class rifleasalto : MonoBehaviour {
     {
   		GetComponent<AudioSource>().pitch =1.0f;
 
-  		GameObject fuegocanon = (GameObject)Instantiate(Fuego, spawnPoint.position, spawnPoint.rotation) ;
+  		Instantiate(Fuego, spawnPoint.position, spawnPoint.rotation) ;
   		transform.Translate(Vector3.forward*0.015f);     
   		GetComponent<AudioSource>().PlayOneShot(SonidoDispSil);
   		GameObject insbala=(GameObject)Instantiate(Bala, spawnPoint.position, spawnPoint.rotation);
