@@ -45,9 +45,9 @@ public class IAZombie : MonoBehaviour
     }
     void SubeCuerpo()
     {
-        Vector3 spawnPosition = transform.position;
-        spawnPosition.y = spawnPosition.y + 0.07f;
-        transform.position = spawnPosition;
+        Vector3 position = transform.position;
+        position.y += 0.07f;
+        transform.position = position;
     }
     public void Recibe(Vector3 hit)
     {
@@ -73,8 +73,8 @@ public class IAZombie : MonoBehaviour
         if (Impactos==6)
            if (Boca != null)
            {
-               var impact = (GameObject)Instantiate(Vomito, Boca.transform.position, Boca.transform.rotation);
-               impact.transform.parent = Boca.transform;
+               var vomitando = (GameObject)Instantiate(Vomito, Boca.transform.position, Boca.transform.rotation);
+               vomitando.transform.parent = Boca.transform;
                if (sndRuidoPota)
                    GetComponent<AudioSource>().PlayOneShot(sndRuidoPota);
            }
@@ -181,8 +181,8 @@ public class IAZombie : MonoBehaviour
             anim.SetBool("Anda", false);
             anim.SetBool("Corre", false);
             // Keeping its own height makes LookAt turn it only around the vertical axis.
-            Vector3 targetPostition = new Vector3(Destino.position.x, transform.position.y, Destino.position.z);
-            transform.LookAt(targetPostition);
+            Vector3 targetPosition = new Vector3(Destino.position.x, transform.position.y, Destino.position.z);
+            transform.LookAt(targetPosition);
             GetComponent<AudioSource>().pitch = Random.Range(0.8f, 1.2f);
             GetComponent<AudioSource>().PlayOneShot(sndAtaca);
             if (Random.Range(0,10)>4)

@@ -13,7 +13,7 @@ public class rifleasalto : MonoBehaviour {
     public Transform spawnPoint;
     public GameObject SoloFlecha;
     private Vector3 posorig;
-    private GameObject bala; 
+    private GameObject flechaCargada; 
 
  public void OrientaArma(Vector3 dest)
     {
@@ -31,10 +31,10 @@ public class rifleasalto : MonoBehaviour {
     {
       // Only one loaded arrow exists at a time. It is kept under the weapon so it follows the aim
       // until Dispara destroys it.
-      if (bala==null)
-        bala=(GameObject)Instantiate(SoloFlecha, spawnPoint.position, spawnPoint.rotation) ;
+      if (flechaCargada==null)
+        flechaCargada=(GameObject)Instantiate(SoloFlecha, spawnPoint.position, spawnPoint.rotation) ;
 
-      bala.transform.parent=gameObject.transform;
+      flechaCargada.transform.parent=gameObject.transform;
     }
 
     public void Dispara(Vector3 dest)
@@ -48,9 +48,9 @@ public class rifleasalto : MonoBehaviour {
   		GetComponent<AudioSource>().PlayOneShot(SonidoDisp);
 
   	    GameObject insbala= (GameObject)Instantiate(Bala, spawnPoint.position, spawnPoint.rotation);
-  		if (bala)
+  		if (flechaCargada)
   		{
-  	      GameObject.Destroy(bala.gameObject);
+  	      Destroy(flechaCargada);
   		} 
   		// A force of 400 here, against 10 in DisparaCem, sets how fast each projectile leaves.
   		insbala.GetComponent<Rigidbody>().AddForce(spawnPoint.forward*400);
