@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 14 of shared/JOBS.md, through the real scripts of the cemetery stage.</summary>
+/// <summary>The cemetery stage, through its real scripts.</summary>
 public class CemeteryStageTests : IDisposable
 {
     public void Dispose() => Assert.True(Engine.Errors == 0, Play.Log.ToString());
@@ -12,7 +12,7 @@ public class CemeteryStageTests : IDisposable
         UnityEngine.Object.FindObjectsOfType<Collider>().Single(c => c.tag == "CabezaEsqueleto" && c.transform.root == skull.transform).transform;
 
     [Fact]
-    public void Job14_skulls_rise_a_tap_scores_and_the_stage_ends_in_a_summary()
+    public void Skulls_rise_a_tap_scores_and_the_stage_ends_in_a_summary()
     {
         Play.Stage(false, "puntos=5\n");
         Engine.Run(2.9f);
@@ -46,7 +46,7 @@ public class CemeteryStageTests : IDisposable
     }
 
     [Fact]
-    public void Job14_rules_the_summary_counts_kills_and_saves_them_once()
+    public void The_summary_counts_kills_and_saves_them_once()
     {
         Play.Stage(false, "puntos=5\n");
         Engine.Run(3.1f);
@@ -62,7 +62,7 @@ public class CemeteryStageTests : IDisposable
     }
 
     [Fact]
-    public void Job14_rules_the_live_cap_rises_when_points_land_on_a_multiple_of_20()
+    public void The_live_cap_rises_when_points_land_on_a_multiple_of_20()
     {
         Play.Stage(false);
         var cam = Play.Find("Main Camera");
@@ -78,7 +78,7 @@ public class CemeteryStageTests : IDisposable
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
-    public void Job14_rules_a_bullet_on_the_body_scores_once_even_as_the_skull_sinks(bool second)
+    public void A_bullet_on_the_body_scores_once_even_as_the_skull_sinks(bool second)
     {
         Play.Stage(false);
         var cam = Play.Find("Main Camera");
@@ -103,7 +103,7 @@ public class CemeteryStageTests : IDisposable
     }
 
     [Fact]
-    public void Job14_rules_the_second_kind_hurts_within_reach()
+    public void The_second_kind_hurts_within_reach()
     {
         Play.Stage(false);
         var cam = Play.Find("Main Camera");

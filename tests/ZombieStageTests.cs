@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 13 of shared/JOBS.md, through the real scripts of the zombie stage.</summary>
+/// <summary>The zombie stage, through its real scripts.</summary>
 public class ZombieStageTests : System.IDisposable
 {
     public void Dispose() => Assert.True(Engine.Errors == 0, Play.Log.ToString());
@@ -17,7 +17,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job01_rifle_aims_fires_recoils_and_its_shell_clicks_on_the_floor()
+    public void Rifle_aims_fires_recoils_and_its_shell_clicks_on_the_floor()
     {
         Play.Stage(true);
         var zombie = Play.Zombie(0, 6);
@@ -36,7 +36,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job01_rules_shared_magazine_reload_and_ui_strips()
+    public void Rifles_share_one_magazine_reload_and_ignore_the_ui_strips()
     {
         Play.Stage(true);
         foreach (var p in new[] { new Vector3(400, 100, 0), new Vector3(50, 300, 0), new Vector3(770, 300, 0) })
@@ -61,7 +61,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job02_bullet_leaves_a_decal_on_the_floor_for_5_seconds_unparented()
+    public void Bullet_leaves_a_decal_on_the_floor_for_5_seconds_unparented()
     {
         Play.Stage(true);
         Play.Tap(400, 150);
@@ -76,7 +76,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job02_rules_a_bullet_goes_after_its_range_or_0_8_s_after_a_trigger()
+    public void A_bullet_goes_after_its_range_or_0_8_s_after_a_trigger()
     {
         Play.Stage(true);
         var prefab = Play.Get<rifleasalto>("M4A1").Bala;
@@ -96,7 +96,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job03_a_zombie_every_10_s_at_a_spawn_point()
+    public void A_zombie_every_10_s_at_a_spawn_point()
     {
         Play.Stage(true);
         Engine.Run(0.98f);
@@ -111,7 +111,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job03_rules_spawn_limit_rises_each_minute_and_stops_at_death()
+    public void Spawn_limit_rises_each_minute_and_stops_at_death()
     {
         Play.Stage(true);
         Play.Get<Animation_S>("gestionvida").Vida = 1e9f;
@@ -128,7 +128,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job04_a_zombie_in_reach_attacks_and_a_hit_bleeds_scores_and_pauses_it()
+    public void A_zombie_in_reach_attacks_and_a_hit_bleeds_scores_and_pauses_it()
     {
         Play.Stage(true);
         var zombie = Play.Zombie(0, 1.5f);
@@ -146,7 +146,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job04_rules_the_sixth_hit_kills_after_parts_fall()
+    public void The_sixth_hit_kills_after_parts_fall()
     {
         Play.Stage(true);
         var zombie = Play.Zombie(0, 8);
@@ -171,7 +171,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job04_rules_type_3_drops_fuel_four_times_in_ten_and_others_never()
+    public void Type_3_drops_fuel_four_times_in_ten_and_others_never()
     {
         Play.Stage(true);
         int Drops(int type)
@@ -191,7 +191,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job04_rules_once_PanelFinal_shows_a_zombie_in_reach_freezes()
+    public void Once_PanelFinal_shows_a_zombie_in_reach_freezes()
     {
         Play.Stage(true);
         Play.Shown("PanelFinal").SetActive(true);
@@ -202,7 +202,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job05_player_points_hit_flash_and_death_in_the_system_language()
+    public void Player_points_hit_flash_and_death_in_the_system_language()
     {
         System.Environment.SetEnvironmentVariable("LANG", "es_ES.UTF-8");
         Play.Stage(true);
@@ -226,7 +226,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job05_rules_the_death_message_follows_the_language()
+    public void The_death_message_follows_the_language()
     {
         var expected = new[] { ("fr_FR.UTF-8", "Les zombies"), ("de_DE", "Die Zombies"), ("ru_RU", "Зомби"), ("pl_PL", "Zombie zabiłeś"),
             ("pt_BR", "Os zumbis"), ("it_IT", "Gli zombie"), ("ja_JP", "あなた"), ("ca_ES", "Los zombis"), ("nl_NL", "The zombies"), ("C", "The zombies") };
@@ -240,7 +240,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job06_leaving_adds_the_run_to_the_saved_points_and_loads_inicio()
+    public void Leaving_adds_the_run_to_the_saved_points_and_loads_inicio()
     {
         Play.Stage(true, "puntos=100\n");
         Play.Zombie(0, 6);
@@ -257,7 +257,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job07_a_spider_comes_every_15_s_and_a_bullet_on_it_gives_5()
+    public void A_spider_comes_every_15_s_and_a_bullet_on_it_gives_5()
     {
         Play.Stage(true);
         Engine.Run(14.9f);
@@ -278,7 +278,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job08_weapon_menu_switches_hides_and_shows_weapons()
+    public void Weapon_menu_switches_hides_and_shows_weapons()
     {
         Play.Stage(true);
         Play.Find("MenuObj").SendMessage("Click");
@@ -301,7 +301,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job08_rules_mode_0_never_fires()
+    public void Mode_0_never_fires()
     {
         Play.Stage(true);
         Menu("BotonRayo");
@@ -312,7 +312,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job09_bow_loads_shoots_one_arrow_a_second_that_hits()
+    public void Bow_loads_shoots_one_arrow_a_second_that_hits()
     {
         Play.Stage(true);
         Menu("BotonArco");
@@ -338,7 +338,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job10_fuel_pickups_feed_a_2_second_flame_that_burns_zombies()
+    public void Fuel_pickups_feed_a_2_second_flame_that_burns_zombies()
     {
         Play.Stage(true);
         Menu("BotonLanzaLLamas");
@@ -361,7 +361,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job10_rules_without_fuel_the_flamethrower_does_nothing()
+    public void Without_fuel_the_flamethrower_does_nothing()
     {
         Play.Stage(true);
         Menu("BotonLanzaLLamas");
@@ -371,7 +371,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job11_particles_remove_themselves_and_a_leak_stops()
+    public void Particles_remove_themselves_and_a_leak_stops()
     {
         Play.Stage(true);
         Play.Tap(400, 150);
@@ -390,7 +390,7 @@ public class ZombieStageTests : System.IDisposable
     }
 
     [Fact]
-    public void Job12_camera_vomits_at_its_mouth_and_its_counters_stay_at_or_above_0()
+    public void Camera_vomits_at_its_mouth_and_its_counters_stay_at_or_above_0()
     {
         Play.Stage(true);
         var cam = Play.Find("Main Camera");
@@ -408,7 +408,7 @@ public class ZombieStageTests : System.IDisposable
     [Theory]
     [InlineData("", true)]
     [InlineData("Musica=1\n", false)]
-    public void Job13_sound_is_muted_unless_Musica_is_1(string prefs, bool muted)
+    public void Sound_is_muted_unless_Musica_is_1(string prefs, bool muted)
     {
         Play.Stage(true, prefs);
         Assert.Equal(muted, Play.Get<AudioSource>("musicajuego").mute);
