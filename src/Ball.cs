@@ -35,7 +35,7 @@ public class Ball : MonoBehaviour
 		{
 			if (hit.transform.gameObject.tag == "Spider")
 			{
-				(hit.transform.gameObject.GetComponent("animaspider")).SendMessage("Recibe");
+				hit.transform.gameObject.GetComponent("animaspider").SendMessage("Recibe");
                 // A bullet reports 5 to gestionvida; an arrow reports 30.
                 GameObject.Find("gestionvida").GetComponent("Animation_S").SendMessage("SpiderGris", 5);
 
@@ -46,7 +46,7 @@ public class Ball : MonoBehaviour
             else
              if (hit.transform.gameObject.tag == "Enemigo" && !Tocaalgo)
             {
-                (hit.transform.gameObject.GetComponent("IAZombie")).SendMessage("Recibe", hit.point);
+                hit.transform.gameObject.GetComponent("IAZombie").SendMessage("Recibe", hit.point);
                 Tocaalgo = true;
                 Destroy(this.gameObject, 0.001f);
                 return;
@@ -57,9 +57,9 @@ public class Ball : MonoBehaviour
 				// The skeleton script sits six levels above the head collider. Either variant may
 				// be there, so both are checked.
 				if (hit.transform.parent.parent.parent.parent.parent.parent.gameObject.GetComponent("animaesqueleto"))
-					(hit.transform.parent.parent.parent.parent.parent.parent.gameObject.GetComponent("animaesqueleto")).SendMessage("Recibe", hit);
+					hit.transform.parent.parent.parent.parent.parent.parent.gameObject.GetComponent("animaesqueleto").SendMessage("Recibe", hit);
 				if (hit.transform.parent.parent.parent.parent.parent.parent.gameObject.GetComponent("animaesqueleto2"))
-					(hit.transform.parent.parent.parent.parent.parent.parent.gameObject.GetComponent("animaesqueleto2")).SendMessage("Recibe", hit);
+					hit.transform.parent.parent.parent.parent.parent.parent.gameObject.GetComponent("animaesqueleto2").SendMessage("Recibe", hit);
 				Tocaalgo = true;
 				// The 0.0001 offset along the normal keeps the decal just off the surface. The 90
 				// degree turn about x then aligns the prefab with that normal.
@@ -75,9 +75,9 @@ public class Ball : MonoBehaviour
             if (hit.transform.gameObject.tag == "CuerpoEsqueleto" && !Tocaalgo)
             {
                 if (hit.transform.parent.gameObject.GetComponent("animaesqueleto"))
-                    (hit.transform.parent.gameObject.GetComponent("animaesqueleto")).SendMessage("Recibe", hit);
+                    hit.transform.parent.gameObject.GetComponent("animaesqueleto").SendMessage("Recibe", hit);
                 if (hit.transform.parent.gameObject.GetComponent("animaesqueleto2"))
-                    (hit.transform.parent.gameObject.GetComponent("animaesqueleto2")).SendMessage("Recibe", hit);
+                    hit.transform.parent.gameObject.GetComponent("animaesqueleto2").SendMessage("Recibe", hit);
                 Tocaalgo = true;
                 GameObject tmpDecal = (GameObject)GameObject.Instantiate(this.DecalHit, hit.point + (hit.normal * 0.0001f), Quaternion.LookRotation(hit.normal));
                 tmpDecal.transform.Rotate(90, 0, 0);

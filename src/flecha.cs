@@ -33,7 +33,7 @@ public class flecha : MonoBehaviour
 			Tocaalgo = true;
 			if (hit.transform.gameObject.tag == "Enemigo")
 			{
-				(hit.transform.gameObject.GetComponent("IAZombie")).SendMessage("Recibe", hit.point);
+				hit.transform.gameObject.GetComponent("IAZombie").SendMessage("Recibe", hit.point);
 				Destroy(this.gameObject, 0.01f);
 				return;
 			}
@@ -42,7 +42,7 @@ public class flecha : MonoBehaviour
             {
                 // An arrow reports 30 to gestionvida; a bullet reports 5.
                 GameObject.Find("gestionvida").GetComponent("Animation_S").SendMessage("SpiderGris", 30);
-                (hit.transform.gameObject.GetComponent("animaspider")).SendMessage("Recibe");
+                hit.transform.gameObject.GetComponent("animaspider").SendMessage("Recibe");
             }
 			this.GetComponent<AudioSource>().PlayOneShot(Golpe);
 			// Stopping and making it kinematic, then parenting it, makes the arrow stick where it
