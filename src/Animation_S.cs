@@ -213,7 +213,7 @@ public class Animation_S : MonoBehaviour {
 
       // This is true during the first second of every 15 (15–16 s, 30–31 s, and so on). Sonando
       // limits it to one spider per window, and leaving the window resets it and the pitch.
-      if (((Time.timeSinceLevelLoad>2))&&(Mathf.FloorToInt(Time.timeSinceLevelLoad%15)==0))
+      if ((Time.timeSinceLevelLoad>2)&&(Mathf.FloorToInt(Time.timeSinceLevelLoad%15)==0))
 	  {
           if (Sonando==false)
 		  {

@@ -33,7 +33,7 @@ public class animaesqueleto : MonoBehaviour
         Vector3 tmpPos = this.transform.position;
         // Spawns within 1.5 units of the camera in x, and between 2 and 6 units below its z.
         tmpPos.x = UnityEngine.Random.Range(Cam.x - 1.5f, Cam.x + 1.5f);
-        tmpPos.z = UnityEngine.Random.Range(Cam.z - 2, (Cam.z - 6));
+        tmpPos.z = UnityEngine.Random.Range(Cam.z - 2, Cam.z - 6);
         this.transform.position = tmpPos;
 		StartCoroutine(Sube());
     }

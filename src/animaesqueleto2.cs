@@ -37,7 +37,7 @@ public class animaesqueleto2 : MonoBehaviour
         Vector3 tmpPos = this.transform.position;
         // Spawns within 1.2 units of the camera in x, and between 2 and 7 units below its z.
         tmpPos.x = UnityEngine.Random.Range(Cam.x - 1.2f, Cam.x + 1.2f);
-        tmpPos.z = UnityEngine.Random.Range(Cam.z - 2, (Cam.z - 7));
+        tmpPos.z = UnityEngine.Random.Range(Cam.z - 2, Cam.z - 7);
         this.transform.position = tmpPos;
 		StartCoroutine(Sube());
     }

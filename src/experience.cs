@@ -25,7 +25,7 @@ public class experience : MonoBehaviour
 		}
 		// Fires once, when z goes below zero. Muerto blocks repeat sounds and refuels during the
 		// one second before the object is removed.
-		if (!(this.transform.position.z >= 0) && !Muerto)
+		if (this.transform.position.z < 0 && !Muerto)
 		{
 			Muerto = true;
 			Destroy(this.gameObject, 1f);

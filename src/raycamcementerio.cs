@@ -178,7 +178,7 @@ public class raycamcementerio : MonoBehaviour
 	     // This is true on every frame of each whole second whose floor is a multiple of 3,
 	     // starting at 3 s. Several skulls can appear in one such second, limited only by
 	     // MaxCalaveras.
-	     if (((Time.timeSinceLevelLoad>2))&&( Mathf.FloorToInt(Time.timeSinceLevelLoad)% 3 == 0))
+	     if ((Time.timeSinceLevelLoad>2)&&( Mathf.FloorToInt(Time.timeSinceLevelLoad)% 3 == 0))
 	     {
           if (!FinEtapa)
           {
